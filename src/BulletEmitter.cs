@@ -24,7 +24,7 @@ public class BulletEmitter : MonoBehaviour {
 			for (int i = 0; i < BulletsPerFire; i++) {
 				// Centres the spread around the emitter's facing; with 3 bullets and a split of 10
 				// the offsets are -10, 0 and 10, since 3/2 is integer division giving 1.
-				spawnBullet(-BulletsSplit * BulletsPerFire/2 + (BulletsSplit * i));
+				spawnBullet(-BulletsSplit * (BulletsPerFire/2) + (BulletsSplit * i));
 			}
 		}
 		

@@ -26,7 +26,7 @@ public class OnFireHandler : MonoBehaviour {
 			for (int i = 0; i < BulletsPerFire; i++) {
 				// The same centred spread as BulletEmitter; a shot sound plays once for each
 				// bullet.
-				spawnBullet(-BulletsSplit * BulletsPerFire/2 + (BulletsSplit * i));
+				spawnBullet(-BulletsSplit * (BulletsPerFire/2) + (BulletsSplit * i));
 
 				audio.PlayOneShot(audio.clip);
 			}

@@ -7,6 +7,12 @@ public class PlayerProperties : MonoBehaviour
     public GameObject Clothing;
     public GameObject Eyes;
 
+    // The character creation scene's selectors; they are gone once the level changes.
+    public ColorSelector ColorSelector;
+    public AccessorySelector AccessorySelector;
+    public AccessorySelector ClothingSelector;
+    public AccessorySelector EyesSelector;
+
     private bool characterCreation;
 
     // Use this for initialization
@@ -15,6 +21,19 @@ public class PlayerProperties : MonoBehaviour
         // Kept across scenes so the chosen look is reapplied on every level load.
         GameObject.DontDestroyOnLoad(this);
         Setup();
+    }
+
+    void Update()
+    {
+        // The choice is kept here and applied by Setup on the next level load.
+        characterCreation = ColorSelector != null;
+        if (characterCreation)
+        {
+            RenderColor = ColorSelector.SelectedItem;
+            Accessory = AccessorySelector.SelectedItem;
+            Clothing = ClothingSelector.SelectedItem;
+            Eyes = EyesSelector.SelectedItem;
+        }
     }
 
     void OnLevelWasLoaded()
