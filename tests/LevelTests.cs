@@ -154,19 +154,24 @@ public class LevelTests : SceneTest {
 		Assert.True(music == null);
 	}
 
+	// Loads the level twice: what is found after the first load survives the second and is not doubled.
+	static void AssertKeptOnceAcrossReload(string level, System.Func<GameObject> find) {
+		Application.LoadLevel(level);
+		Run(2 * Frame);
+		GameObject kept = find();
+		Application.LoadLevel(level);
+		Run(2 * Frame);
+		Assert.False(kept == null);
+		Object.Destroy(kept);
+		Run(Frame);
+		Assert.Null(find());
+	}
+
 	[Fact]
 	public void RestartedCatBattleFindsItsMusicAgainRatherThanDoublingIt() {
 		GameObject musicPrefab = Engine.Prefab("BattleMusic");
 		Engine.Levels["CatBattle"] = () => Cat(musicPrefab);
-		Application.LoadLevel("CatBattle");
-		Run(2 * Frame);
-		GameObject music = GameObject.Find("BattleMusic(Clone)");
-		Application.LoadLevel("CatBattle");
-		Run(2 * Frame);
-		Assert.False(music == null);
-		Object.Destroy(music);
-		Run(Frame);
-		Assert.Null(GameObject.Find("BattleMusic(Clone)"));
+		AssertKeptOnceAcrossReload("CatBattle", () => GameObject.Find("BattleMusic(Clone)"));
 	}
 
 	[Fact]
@@ -251,16 +256,7 @@ public class LevelTests : SceneTest {
 		musicPrefab.tag = "Music";
 		musicPrefab.AddComponent<Persist>();
 		Engine.Levels["Menu"] = () => Make("MusicAdder").AddComponent<AddMusicIfNotExists>().MusicObject = musicPrefab;
-
-		Application.LoadLevel("Menu");
-		Run(2 * Frame);
-		GameObject music = GameObject.FindGameObjectWithTag("Music");
-		Application.LoadLevel("Menu");
-		Run(2 * Frame);
-		Assert.False(music == null);
-		Object.Destroy(music);
-		Run(Frame);
-		Assert.Null(GameObject.FindGameObjectWithTag("Music"));
+		AssertKeptOnceAcrossReload("Menu", () => GameObject.FindGameObjectWithTag("Music"));
 	}
 
 	[Fact]

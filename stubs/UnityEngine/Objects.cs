@@ -8,7 +8,7 @@ namespace UnityEngine {
 
 #pragma warning disable 660, 661
 	public class Object {
-		public virtual string name { get; set; }
+		public string name;
 		internal bool destroyed;
 
 		// A destroyed object compares equal to null, as in Unity.
@@ -89,7 +89,7 @@ namespace UnityEngine {
 		}
 
 		static bool Matches(Transform transform, string[] names, int i) {
-			return transform != null && transform.name == names[i] && (i == 0 || Matches(transform.parent, names, i - 1));
+			return transform != null && transform.gameObject.name == names[i] && (i == 0 || Matches(transform.parent, names, i - 1));
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) {
@@ -103,7 +103,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } }
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Rigidbody2D rigidbody2D { get { return gameObject.rigidbody2D; } }
 		public AudioSource audio { get { return gameObject.audio; } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
@@ -189,7 +188,7 @@ namespace UnityEngine {
 		public Transform GetChild(int index) { return children[index]; }
 
 		// A direct child by name, inactive ones too.
-		public Transform FindChild(string name) { return children.FirstOrDefault(child => child.name == name); }
+		public Transform FindChild(string name) { return children.FirstOrDefault(child => child.gameObject.name == name); }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
