@@ -18,9 +18,9 @@ public class Bullet : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other) {
 		if (other.tag == "ScreenEdge") {
 			Vector2 force = transform.right * Force;
-			// Flips the push to match the bullet's travel direction, so a leftward bullet pushes
-			// the screen left.
-			force.x *= Mathf.Sign(transform.rigidbody2D.velocity.x);
+			// Turns the push to match the bullet's travel direction, whichever way it is rotated, so
+			// a leftward bullet pushes the screen left.
+			force.x = Mathf.Abs(force.x) * Mathf.Sign(transform.rigidbody2D.velocity.x);
 			GameObject.Find ("Screen").rigidbody2D.AddForceAtPosition(force, transform.position);
 		}
 		else if (other.transform.GetComponent<HealthCounter>() != null) {

@@ -7,6 +7,7 @@ public class PinwheelTrigger : MonoBehaviour {
 	public GameObject Player;
     private GameObject music;
 	public string NextScene;
+	private bool triggered;
 
 	// Use this for initialization
 	void Start () {
@@ -20,8 +21,9 @@ public class PinwheelTrigger : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D other) {
-		if (other.tag == "Player") {
-			// Has no flag of its own, so each Player entry repeats these steps.
+		// triggered keeps further Player entries from repeating these steps.
+		if (other.tag == "Player" && !triggered) {
+			triggered = true;
 			DontDestroyOnLoad(Player);
 
 			//Remove sprites

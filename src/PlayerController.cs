@@ -78,9 +78,9 @@ public class PlayerController : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other) // Possiblity of weird weird behaviour upon round corner edges of obstacles
     {
-        // Leaving any lower trigger marks the player airborne, which also stops walking until the
-        // next landing.
-        if(other.transform.position.y < transform.position.y)
+        // Leaving a lower trigger other than a bullet marks the player airborne, which also stops
+        // walking until the next landing.
+        if(other.transform.position.y < transform.position.y && other.transform.tag != "Bullet")
         {
             Jumping = true;
         }

@@ -27,9 +27,9 @@ public class SelectorButton : MonoBehaviour
         {
             GetComponent<TextMesh>().color = HighlightColor;
 
-            // Held, not clicked: the index changes once per frame while the button is down, and
-            // stops only at 0 or Count-1.
-            if (Input.GetMouseButton(0))
+            // Clicked, not held: the index changes once per press, and stops only at 0 or
+            // Count-1.
+            if (Input.GetMouseButtonDown(0))
             {
                 // A button can drive an AccessorySelector, a ColorSelector, or both on the same
                 // parent; the bounds check keeps the index within the items.

@@ -63,6 +63,10 @@ public class EnemyTests : SceneTest {
 		Run(2 * Frame);
 		Assert.Equal(-100 * Frame, screen.rigidbody2D.velocity.x, 3);
 		Assert.True(shot == null);
+		// An enemy's shot is turned round to travel left, and still pushes left.
+		Shot(-1, -10, 100).transform.eulerAngles = new Vector3(0, 0, 180);
+		Run(2 * Frame);
+		Assert.Equal(-200 * Frame, screen.rigidbody2D.velocity.x, 3);
 	}
 
 	[Fact]

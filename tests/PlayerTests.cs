@@ -32,6 +32,15 @@ public class PlayerTests : SceneTest {
 		return button.AddComponent<SelectorButton>();
 	}
 
+	// Holds the mouse button down at x for a few frames, as a click lasts, then lets it go.
+	static void Click(float x) {
+		Input.mousePosition = new Vector3(x, 0, 0);
+		Input.mouseButtons[0] = true;
+		Run(3 * Frame);
+		Input.mouseButtons[0] = false;
+		Run(Frame);
+	}
+
 	[Fact]
 	public void MenuButtonHighlightsUnderTheMouseAndLoadsItsLevelWhenHeld() {
 		MainCamera();
@@ -74,13 +83,8 @@ public class PlayerTests : SceneTest {
 		Engine.Levels["LevelOne"] = () => Player();
 
 		Run(Frame);
-		Input.mouseButtons[0] = true;
-		Input.mousePosition = new Vector3(-3, 0, 0);
-		Run(Frame);
-		Input.mousePosition = new Vector3(3, 0, 0);
-		Run(Frame);
-		Input.mouseButtons[0] = false;
-		Run(3 * Frame);
+		Click(-3);
+		Click(3);
 		Application.LoadLevel("LevelOne");
 		Run(2 * Frame);
 
@@ -90,21 +94,19 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
-	public void SelectorButtonsMoveTheIndexOnceAFrameAndStopAtBothEnds() {
+	public void SelectorButtonsMoveTheIndexOncePerClickAndStopAtBothEnds() {
 		MainCamera();
 		AccessorySelector selector = Make("Hats").AddComponent<AccessorySelector>();
 		selector.Items = new List<GameObject> { Engine.Prefab("Hat"), Engine.Prefab("Crown"), Engine.Prefab("Cap") };
 		Button(selector.gameObject, -3).Value = -1;
 		Button(selector.gameObject, 3);
 
-		Input.mouseButtons[0] = true;
-		Input.mousePosition = new Vector3(-3, 0, 0);
-		Run(Frame);
+		Click(-3);
 		Assert.Equal(0, selector.SelectedItemIndex);
-		Input.mousePosition = new Vector3(3, 0, 0);
-		Run(2 * Frame);
-		Assert.Equal(2, selector.SelectedItemIndex);
-		Run(2 * Frame);
+		Click(3);
+		Assert.Equal(1, selector.SelectedItemIndex);
+		Click(3);
+		Click(3);
 		Assert.Equal(2, selector.SelectedItemIndex);
 		Assert.Same(selector.Items[2], selector.SelectedItem);
 	}
@@ -166,7 +168,11 @@ public class PlayerTests : SceneTest {
 		GameObject ground = Make("Ground", y: -0.5f);
 		ground.AddComponent<Collider2D>();
 
+		GameObject passing = Body("Bullet", x: 0.5f, y: -0.5f, tag: "Bullet");
 		Run(Frame);
+		passing.transform.position = new Vector3(9, -0.5f, 0);
+		Run(Frame);
+		Assert.False(controller.Jumping);
 		ground.transform.position = new Vector3(0, -5, 0);
 		Run(Frame);
 		Assert.True(controller.Jumping);

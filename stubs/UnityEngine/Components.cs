@@ -119,11 +119,14 @@ namespace UnityEngine {
 	public static class Input {
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static bool[] mouseButtons = new bool[3];
+		// The buttons as they were at the end of the last frame.
+		internal static bool[] lastMouseButtons = new bool[3];
 		public static Vector3 mousePosition;
 
 		public static float GetAxis(string axisName) { return axes.ContainsKey(axisName) ? axes[axisName] : 0; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetMouseButton(int button) { return mouseButtons[button]; }
+		public static bool GetMouseButtonDown(int button) { return mouseButtons[button] && !lastMouseButtons[button]; }
 	}
 
 	public static class Application {

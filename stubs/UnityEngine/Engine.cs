@@ -39,6 +39,7 @@ namespace UnityEngine {
 			Application.loadedLevelName = "";
 			Input.axes.Clear();
 			Input.mouseButtons = new bool[3];
+			Input.lastMouseButtons = new bool[3];
 			Input.mousePosition = new Vector3();
 		}
 
@@ -78,6 +79,7 @@ namespace UnityEngine {
 				}
 			}
 			destroys.Clear();
+			Input.mouseButtons.CopyTo(Input.lastMouseButtons, 0);
 
 			if (pendingLevel != null) {
 				string level = pendingLevel;

@@ -62,6 +62,7 @@ namespace UnityEngine {
 		public const float Rad2Deg = (float) (180 / Math.PI);
 
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
+		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan2(float y, float x) { return (float) Math.Atan2(y, x); }
 	}
 
