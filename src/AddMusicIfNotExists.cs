@@ -8,7 +8,7 @@ public class AddMusicIfNotExists : MonoBehaviour {
 		// Only instantiates when no object tagged "Music" exists, so returning to this scene does
 		// not stack a second music player.
 		if (GameObject.FindGameObjectWithTag("Music") == null) {
-			GameObject music = (GameObject) Instantiate(MusicObject);
+			Instantiate(MusicObject);
 		}
 	}
 }

@@ -39,7 +39,7 @@ public class ExplodeOnTrigger : MonoBehaviour
                 transform.parent.GetComponentInChildren<Animator>().SetBool("Explode", true);
 
                 //Apply explosion physics
-                if (((Vector2)transform.position - (Vector2)other.transform.position).x > 0)
+                if ((transform.position - other.transform.position).x > 0)
                 {
                     // Changes the field itself, so the flipped sign stays for later uses of
                     // ExplosionForce.

@@ -40,8 +40,7 @@ public class PinwheelTrigger : MonoBehaviour {
 
 			//Start animations
 			Camera.main.GetComponent<Animator>().SetBool("DoAnim", true);
-			Animator cameraAnim = Camera.main.GetComponent<Animator>();
-			StartCoroutine(EndScene(cameraAnim));
+			StartCoroutine(EndScene(Camera.main.GetComponent<Animator>()));
 		}
 	}
 

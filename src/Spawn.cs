@@ -67,8 +67,7 @@ public class Spawn : MonoBehaviour
         }
 
         // move spawned object to the correct position
-        Vector3 position = transform.position;
-        instance.transform.position =  position;
+        instance.transform.position = transform.position;
     }
 
     void setDelayTimer()
