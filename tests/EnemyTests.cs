@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6 to 10: bullets and damage, the enemy gun, waves, exploding enemies, hazards and clean-up.
+// Bullets and damage, the enemy gun, waves, exploding enemies, hazards and clean-up.
 public class EnemyTests : SceneTest {
 	static GameObject Shot(float x, float speed, float force = 0) {
 		GameObject shot = Body("Bullet", x: x, tag: "Bullet");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 to 18: level end, the bosses and the ending, restarts, scene changes, music, camera and text.
+// Level end, the bosses and the ending, restarts, scene changes, music, camera and text.
 public class LevelTests : SceneTest {
 	[Fact]
 	public void PinwheelAppearsAfterTheLastBombAndTakesThePlayerToLevelOne() {

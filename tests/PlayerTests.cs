@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 5: the menu, character creation, the player's look, movement, aim and fire.
+// The menu, character creation, the player's look, movement, aim and fire.
 public class PlayerTests : SceneTest {
 	static readonly Color Red = new Color(1, 0, 0), Blue = new Color(0, 0, 1);
 
